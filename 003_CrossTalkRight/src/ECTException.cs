@@ -1,0 +1,10 @@
+using System;
+
+namespace CrossTalkRight
+{
+  public class ECTException : Exception
+  {
+    public ECTException(String aMsg) :
+      base(aMsg) { }
+  }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Windows.Forms;
+using System.Data.OleDb;
+
+namespace ParkApp_demo
+{
+    static class Program
+    {
+        /// <summary>
+        /// Uygulamanın ana noktası.
+        /// </summary>
+        [MTAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            // Blocks until the main form closes, then Main returns.
+            Application.Run(new FormMain());
+        }
+    }
+}
