@@ -1,0 +1,23 @@
+using System;
+
+namespace Examples
+{
+    /// <summary>
+    /// Runs the example named by the first argument.
+    /// </summary>
+    static class Program
+    {
+        [STAThread]
+        static int Main(string[] args)
+        {
+            switch (args.Length > 0 ? args[0] : "")
+            {
+                case "commlogger": CommLoggerExample.Run(); break;
+                default:
+                    Console.WriteLine("usage: Examples.exe commlogger");
+                    return 1;
+            }
+            return 0;
+        }
+    }
+}
