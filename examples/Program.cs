@@ -13,8 +13,9 @@ namespace Examples
             switch (args.Length > 0 ? args[0] : "")
             {
                 case "commlogger": CommLoggerExample.Run(); break;
+                case "comboform": ComboFormExample.Run(); break;
                 default:
-                    Console.WriteLine("usage: Examples.exe commlogger");
+                    Console.WriteLine("usage: Examples.exe commlogger|comboform");
                     return 1;
             }
             return 0;

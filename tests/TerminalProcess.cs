@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 
 namespace Tests
@@ -15,6 +16,7 @@ namespace Tests
         public const string Key = "00112233445566778899AABBCCDDEEFF", Iv = "0F0E0D0C0B0A09080706050403020100", MacKey = "A1B2C3D4E5F60718293A4B5C6D7E8F90";
         public readonly int Port;
         private readonly Process process;
+        private readonly StringBuilder output = new StringBuilder();
 
         public TerminalProcess(string options = "")
         {
@@ -30,7 +32,22 @@ namespace Tests
             };
             process = Process.Start(info);
             process.StandardOutput.ReadLine();
-            new Thread(() => process.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            new Thread(() =>
+            {
+                string line;
+                while ((line = process.StandardOutput.ReadLine()) != null)
+                {
+                    lock (output) output.AppendLine(line);
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>
+        /// What the stand-in has printed so far.
+        /// </summary>
+        public string Output
+        {
+            get { lock (output) return output.ToString(); }
         }
 
         public static byte[][] Keys(string macKey = MacKey)

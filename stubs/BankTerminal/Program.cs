@@ -315,12 +315,13 @@ namespace BankTerminal
 
         void Queue(string word)
         {
-            Queue(Encoding.ASCII.GetBytes(word));
+            Console.WriteLine("queued answer: " + word);
+            answers.Enqueue(Encoding.ASCII.GetBytes(word));
         }
 
         void Queue(byte[] answer)
         {
-            Console.WriteLine("queued answer: " + (answer.Length < 20 ? Encoding.ASCII.GetString(answer) : ToHex(answer)));
+            Console.WriteLine("queued answer: " + ToHex(answer));
             answers.Enqueue(answer);
         }
 
