@@ -14,8 +14,9 @@ namespace Examples
             {
                 case "commlogger": CommLoggerExample.Run(); break;
                 case "comboform": ComboFormExample.Run(); break;
+                case "normevio": NormevioExample.Run(); break;
                 default:
-                    Console.WriteLine("usage: Examples.exe commlogger|comboform");
+                    Console.WriteLine("usage: Examples.exe commlogger|comboform|normevio");
                     return 1;
             }
             return 0;
