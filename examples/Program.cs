@@ -15,8 +15,10 @@ namespace Examples
                 case "commlogger": CommLoggerExample.Run(); break;
                 case "comboform": ComboFormExample.Run(); break;
                 case "normevio": NormevioExample.Run(); break;
+                case "crosstalk": CrossTalkExample.Run(); break;
+                case "stathread": STAThreadExample.Run(); break;
                 default:
-                    Console.WriteLine("usage: Examples.exe commlogger|comboform|normevio");
+                    Console.WriteLine("usage: Examples.exe commlogger|comboform|normevio|crosstalk|stathread");
                     return 1;
             }
             return 0;
