@@ -17,8 +17,9 @@ namespace Examples
                 case "normevio": NormevioExample.Run(); break;
                 case "crosstalk": CrossTalkExample.Run(); break;
                 case "stathread": STAThreadExample.Run(); break;
+                case "agentclient": AgentClientExample.Run(); break;
                 default:
-                    Console.WriteLine("usage: Examples.exe commlogger|comboform|normevio|crosstalk|stathread");
+                    Console.WriteLine("usage: Examples.exe commlogger|comboform|normevio|crosstalk|stathread|agentclient");
                     return 1;
             }
             return 0;
