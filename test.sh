@@ -20,7 +20,9 @@ fi
 export MONO_IOMAP=all
 packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
 out=$(mktemp)
-(cd tests/bin/Debug/net48 && timeout 1200 mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" Tests.dll -noappdomain -parallel none) 2>&1 | tee "$out"
+# The runner sits beside the tests, so that Application.StartupPath is their folder.
+cp "$packages/xunit.runner.console/2.9.3/tools/net48/"* tests/bin/Debug/net48/
+(cd tests/bin/Debug/net48 && timeout 1200 mono xunit.console.exe Tests.dll -noshadow -parallel none) 2>&1 | tee "$out"
 rc=${PIPESTATUS[0]}
 summary=$(grep -E 'Total: [0-9]+' "$out" | tail -1)
 total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$summary")
