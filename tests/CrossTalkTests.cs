@@ -38,7 +38,6 @@ namespace Tests
             Assert.Equal(-3, controller.MethodCall(thread, 13, null, "NoSuchMethod", StringParam, ref result, new object[] { "x" }));
             Assert.Equal("ECTException: Method not found: NoSuchMethod", controller.StringResult(thread, -1));
 
-            controller.ObjectCreate(thread, "System.Text.StringBuilder", 0, 14, null);
             controller.MethodCall(thread, 0, "System.Text.Encoding", "get_ASCII", 0, ref result, null);
             controller.ObjectTransform(thread, (int)result, 15);
             controller.MethodCall(thread, 15, null, "GetBytes", StringParam, ref result, new object[] { "abc" });

@@ -1,7 +1,6 @@
 namespace ParkApp_demo
 {
 	using System;
-	using System.Collections.Generic;
 	using System.Configuration;
 	using System.Linq;
 	using System.Windows.Forms;
