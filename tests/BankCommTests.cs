@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using BankComm;
 using Serv;
 using Xunit;
@@ -51,6 +52,20 @@ namespace Tests
                 var error = Assert.Throws<RemoteException>(() => service.SendRequest(ipc.pack_cmd(ipc.CMD_SALE, 0, 0, null)));
                 Assert.Equal(RemoteErr.KEY_EXPIRED, error.Error);
                 Assert.True(fired);
+            }
+        }
+
+        [Fact]
+        public void DisplayOnWriteOffReachTheTerminal()
+        {
+            using (var terminal = new TerminalProcess())
+            {
+                var service = Connect(terminal);
+                service.LCD_ON();
+                service.LCD_WRITE("PARK 10");
+                service.LCD_OFF();
+                SpinWait.SpinUntil(() => terminal.Output.Contains("LCD off"), 2000);
+                Assert.Matches("(?s)LCD on\r?\n.*LCD on: PARK 10\r?\n.*LCD off", terminal.Output);
             }
         }
 

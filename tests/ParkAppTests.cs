@@ -63,6 +63,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ShowPrintsTheSlipOfTheLastSale()
+        {
+            using (var terminal = new TerminalProcess())
+            {
+                var bank = Connect(terminal);
+                Assert.ThrowsAny<Exception>(() => bank.Pay(10, 1, 7, 1, null, DateTime.Now));
+                bank.ShowAndWaitRcpsAndPrint();
+                var printed = File.ReadAllText(roll);
+                Assert.Contains("--- printed ---", printed);
+                Assert.Contains("CARD SALE\nRECEIPT 7", printed);
+            }
+        }
+
+        [Fact]
         public void PayForcedKeyExchangeRunsItAndReturnsMinusOne()
         {
             using (var terminal = new TerminalProcess("--force keyex"))

@@ -18,8 +18,8 @@ namespace BankTerminal
     {
         const byte FrameStart = 23, Ack = 6, Nak = 21, AnswerClass = 33;
         const byte UNKNOWN_CMD = 1, MSGQ_READ_TO = 4, DEC_ERROR = 6, WRONG_ENC_HASH = 7, KEY_EXPIRED = 8;
-        const byte Sale = 5, PrintReceipt = 191, EndOfDay = 9, Die = 124, EndOfReceipts = 0x84;
-        static readonly byte[] OkCommands = { 133, 125, 129, 130, 122, 218, 128 };
+        const byte Sale = 5, PrintReceipt = 191, EndOfDay = 9, Show = 125, Die = 124, EndOfReceipts = 0x84;
+        static readonly byte[] OkCommands = { 133, 129, 130, 122, 218, 128 };
         static readonly Encoding Text = Encoding.GetEncoding(1254);
 
         readonly RijndaelManaged aes = new RijndaelManaged();
@@ -29,6 +29,7 @@ namespace BankTerminal
         readonly Queue<byte[]> answers = new Queue<byte[]>();
         readonly Dictionary<ulong, string> slips = new Dictionary<ulong, string>();
         readonly List<string> batchSales = new List<string>();
+        string lastSlip;
         uint batchNo = 1;
         ulong txnNo;
         bool lcdOn = true;
@@ -220,6 +221,16 @@ namespace BankTerminal
                 batchSales.Clear();
                 batchNo++;
             }
+            else if (cmd == Show)
+            {
+                // The bank application's window: the cashier reprints the last sale's slip and closes it.
+                Queue("ok");
+                if (lastSlip != null)
+                {
+                    Queue(ReceiptPacket(PrintReceipt, "00", lastSlip));
+                }
+                Queue(Packet(EndOfReceipts, new byte[0]));
+            }
             else if (cmd == Die)
             {
                 dying = true;
@@ -247,7 +258,7 @@ namespace BankTerminal
             txnNo++;
             var slip = "CARD SALE\nRECEIPT " + receiptNo + "\nAMOUNT " + (cents / 100) + "." + (cents % 100).ToString("00") +
                 "\nBATCH " + batchNo + " TXN " + txnNo + "\nAPPROVED\n";
-            slips[receiptNo] = slip;
+            slips[receiptNo] = lastSlip = slip;
             batchSales.Add("RECEIPT " + receiptNo + " TXN " + txnNo + " " + (cents / 100) + "." + (cents % 100).ToString("00") + "\n");
             Console.WriteLine("sale approved: receipt " + receiptNo + ", " + cents + " cents, txn " + txnNo);
             var fields = new List<byte>(Encoding.ASCII.GetBytes("00")) { 1 };

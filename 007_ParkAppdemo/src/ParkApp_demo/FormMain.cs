@@ -33,6 +33,7 @@ namespace ParkApp_demo
 		private Button buttonPrintLater;
 		private Button buttonPrintTest;
 		private Button buttonDie;
+		private Button buttonLCDOff;
 
 		private Bank bank;
 		private bool bankBusy;
@@ -66,6 +67,7 @@ namespace ParkApp_demo
 			this.buttonPrintLater = new System.Windows.Forms.Button();
 			this.buttonPrintTest = new System.Windows.Forms.Button();
 			this.buttonDie = new System.Windows.Forms.Button();
+			this.buttonLCDOff = new System.Windows.Forms.Button();
 			this.SuspendLayout();
 			// 
 			// textBoxAmount
@@ -184,10 +186,19 @@ namespace ParkApp_demo
 			this.buttonDie.Text = "Die";
 			this.buttonDie.Click += new System.EventHandler(this.buttonDie_Click);
 			// 
+			// buttonLCDOff
+			// 
+			this.buttonLCDOff.Location = new System.Drawing.Point(12, 154);
+			this.buttonLCDOff.Name = "buttonLCDOff";
+			this.buttonLCDOff.Size = new System.Drawing.Size(111, 32);
+			this.buttonLCDOff.TabIndex = 14;
+			this.buttonLCDOff.Text = "LCD off";
+			this.buttonLCDOff.Click += new System.EventHandler(this.buttonLCDOff_Click);
+			// 
 			// listBoxLog
 			// 
 			this.listBoxLog.HorizontalScrollbar = true;
-			this.listBoxLog.Location = new System.Drawing.Point(12, 160);
+			this.listBoxLog.Location = new System.Drawing.Point(12, 198);
 			this.listBoxLog.Name = "listBoxLog";
 			this.listBoxLog.Size = new System.Drawing.Size(462, 238);
 			this.listBoxLog.TabIndex = 1;
@@ -201,7 +212,7 @@ namespace ParkApp_demo
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
-			this.ClientSize = new System.Drawing.Size(486, 410);
+			this.ClientSize = new System.Drawing.Size(486, 448);
 			this.Controls.Add(this.buttonPay);
 			this.Controls.Add(this.buttonHallo);
 			this.Controls.Add(this.buttonShow);
@@ -214,6 +225,7 @@ namespace ParkApp_demo
 			this.Controls.Add(this.buttonPrintLater);
 			this.Controls.Add(this.buttonPrintTest);
 			this.Controls.Add(this.buttonDie);
+			this.Controls.Add(this.buttonLCDOff);
 			this.Controls.Add(this.listBoxLog);
 			this.Controls.Add(this.textBoxAmount);
 			this.Name = "FormMain";
@@ -312,7 +324,7 @@ namespace ParkApp_demo
 
 		private void buttonShow_Click(object sender, EventArgs e)
 		{
-			RunBank("Show", () => { bank.Show(); return "ok"; });
+			RunBank("Show", () => { bank.ShowAndWaitRcpsAndPrint(); return "ok"; });
 		}
 
 		private void buttonKeyEx_Click(object sender, EventArgs e)
@@ -337,12 +349,17 @@ namespace ParkApp_demo
 
 		private void buttonEOD_Click(object sender, EventArgs e)
 		{
-			RunBank("EOD", () => { bank.EOD_BatchClose(); zNo++; return "ok"; });
+			RunBank("EOD", () => { bank.EOD_BatchClose(); bank.WaitRcpsAndPrint(); zNo++; return "ok"; });
 		}
 
 		private void buttonLCD_Click(object sender, EventArgs e)
 		{
-			RunBank("LCD", () => { bank.LCD_CLEAR(); bank.LCD_WRITE(textBoxAmount.Text); return "ok"; });
+			RunBank("LCD", () => { bank.LCD_ON(); bank.LCD_CLEAR(); bank.LCD_WRITE(textBoxAmount.Text); return "ok"; });
+		}
+
+		private void buttonLCDOff_Click(object sender, EventArgs e)
+		{
+			RunBank("LCD off", () => { bank.LCD_OFF(); return "ok"; });
 		}
 
 		private void buttonPrintLater_Click(object sender, EventArgs e)
