@@ -38,6 +38,7 @@ namespace Tests
                 var service = Connect(terminal, "FFEEDDCCBBAA99887766554433221100");
                 var error = Assert.Throws<RemoteException>(() => service.SendRequest(ipc.pack_cmd(ipc.CMD_HALLO, 0, 0, null)));
                 Assert.Equal(RemoteErr.WRONG_ENC_HASH, error.Error);
+                Assert.Same(error, error.GetBaseException());
 
                 service.Keys = TerminalProcess.Keys();
                 service.Clear_q_in();
@@ -73,18 +74,15 @@ namespace Tests
         public void IpcPacketLayoutAndChecks()
         {
             var packet = ipc.pack_cmd(0x85, 1, 2, new byte[] { 7, 8, 9 });
-            Assert.Equal(new byte[] { 13, 0, 0, 0, 65, 66, 76, 77, 0x85, 0x85, 1, 2, 7, 8, 9 }, packet.Take(15));
+            Assert.Equal(new byte[] { 0, 13, 0, 0, 65, 66, 76, 77, 0x85, 0x85, 1, 2, 7, 8, 9 }, packet.Take(15));
             Assert.Equal(ipc.crc32(packet, 2, packet.Length - 6), packet.Skip(15));
+            // CRC-32 of the len bytes from start: "123456789" gives CBF43926.
+            Assert.Equal(new byte[] { 0xCB, 0xF4, 0x39, 0x26 }, ipc.crc32(Encoding.ASCII.GetBytes("AB123456789"), 2, 9));
 
-            // An answer carries its length big-endian.
-            var answer = (byte[])packet.Clone();
-            answer[0] = 0;
-            answer[1] = 13;
-            ipc.crc32(answer, 2, answer.Length - 6).CopyTo(answer, 15);
-            ipc.check_res(answer, 0x85);
+            // Its length is big-endian, as check_res reads it.
+            ipc.check_res(packet, 0x85);
+            packet[18] ^= 1;
             Assert.Throws<Exception>(() => ipc.check_res(packet, 0x85));
-            answer[18] ^= 1;
-            Assert.Throws<Exception>(() => ipc.check_res(answer, 0x85));
         }
 
         [Fact]

@@ -46,6 +46,9 @@ namespace Tests
             Assert.Equal(-3, controller.CopyToDelphiArray(thread, 16, host, 8, 0, 0, 4));
             Assert.Equal("Exception: Array: Requested length longer than source array length.", controller.StringResult(thread, -1));
 
+            // An event argument that is null is refused as an unhandled type.
+            Assert.Throws<ECTException>(() => Controller.HandleEvent(new object[] { null }, 13, 0));
+
             AZKlooch.SetLicense("Someone", 1, Convert.ToBase64String(new byte[40]));
             Assert.Equal(AZKlooch.EditionType.Eval, AZKlooch.Edition);
         }

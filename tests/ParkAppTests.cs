@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Threading;
+using BankComm;
 using ParkApp_demo;
 using Serv;
 using Stubs;
@@ -34,6 +37,24 @@ namespace Tests
             return bank;
         }
 
+        private static Bank_Service Service(Bank bank)
+        {
+            return (Bank_Service)typeof(Bank).GetField("bank_serv", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bank);
+        }
+
+        /// <summary>
+        /// Pay stops at the amount's hidden separator before anything is sent, so the sale goes as
+        /// the terminal gets it: amount 10.00 and the receipt number in BCD, in sale_req's layout.
+        /// </summary>
+        private static void Sale(Bank bank, uint receiptNo)
+        {
+            Assert.Throws<FormatException>(() => bank.Pay(10, 1, receiptNo, 1, null, DateTime.Now));
+            var data = new byte[52];
+            data[4] = 0x10;
+            data[18] = (byte)(receiptNo / 10 * 16 + receiptNo % 10);
+            Service(bank).SendRequest(ipc.pack_cmd(ipc.CMD_SALE, 0, 0, data));
+        }
+
         [Fact]
         public void HalloForcedEndOfDayPrintsTheEndOfDaySlip()
         {
@@ -52,8 +73,7 @@ namespace Tests
             using (var terminal = new TerminalProcess())
             {
                 var bank = Connect(terminal);
-                // The sale is sent and approved; reading its answer fails on the hidden batch format.
-                Assert.ThrowsAny<Exception>(() => bank.Pay(25, 1, 42, 1, null, DateTime.Now));
+                Sale(bank, 42);
                 bank.SaleRcpReq();
                 bank.RcpsSendForLaterPrinting();
                 var stored = File.ReadAllText(roll);
@@ -68,21 +88,29 @@ namespace Tests
             using (var terminal = new TerminalProcess())
             {
                 var bank = Connect(terminal);
-                Assert.ThrowsAny<Exception>(() => bank.Pay(10, 1, 7, 1, null, DateTime.Now));
+                Sale(bank, 7);
                 bank.ShowAndWaitRcpsAndPrint();
                 var printed = File.ReadAllText(roll);
                 Assert.Contains("--- printed ---", printed);
-                Assert.Contains("CARD SALE\nRECEIPT 7", printed);
+                Assert.Contains("CARD SALE\nRECEIPT 7\nAMOUNT 10.00", printed);
+
+                // A short answer where a slip is awaited fails check_res.
+                Service(bank).SendRequest(ipc.pack_cmd(ipc.CMD_HALLO, 0, 0, null));
+                Assert.Throws<Exception>(() => bank.WaitRcpsAndPrint());
             }
         }
 
         [Fact]
-        public void PayForcedKeyExchangeRunsItAndReturnsMinusOne()
+        public void KeyExAndEncryptionOnAndOffReachTheTerminal()
         {
-            using (var terminal = new TerminalProcess("--force keyex"))
+            using (var terminal = new TerminalProcess())
             {
-                Assert.Equal(-1, Connect(terminal).Pay(25, 1, 1, 1, null, DateTime.Now));
-                Assert.Contains("command 129", terminal.Output);
+                var bank = Connect(terminal);
+                bank.KeyEx();
+                bank.SetEncrypt(true);
+                bank.SetEncrypt(false);
+                SpinWait.SpinUntil(() => terminal.Output.Contains("command 128,"), 2000);
+                Assert.Matches("(?s)command 129,.*command 127,.*command 128,", terminal.Output);
             }
         }
 

@@ -30,12 +30,12 @@ internal sealed class RemoteException : System.Exception
     }
 
     /// <summary>
-    /// Returns the wrapped exception, which is null when none of the constructors given an inner
+    /// Returns the wrapped exception, or this one when none of the constructors given an inner
     /// exception was used.
     /// </summary>
     public override System.Exception GetBaseException()
     {
-        return inner;
+        return inner ?? this;
     }
 
     /// <summary>

@@ -698,7 +698,7 @@ namespace CrossTalkRight
 			for (int i = 0; i < aParams.Length; i++)
 			{
 				object o = aParams[i];
-				Type oType = o.GetType();
+				Type oType = o?.GetType();
 				if (oType == typeof(Int16)) { tParams[i] = (ulong)(Int16)aParams[i]; }
 				else if (oType == typeof(Int32)) { tParams[i] = (ulong)(Int32)aParams[i]; }
 				else if (oType == typeof(UInt16)) { tParams[i] = (UInt16)aParams[i]; }

@@ -9,14 +9,14 @@ using System.Threading;
 namespace FP300Service
 {
     /// <summary>
-    /// Each public method builds its own context and points it at the connection string from
-    /// ConnectionRead, so every call rereads the settings file.
+    /// Each public method builds its own context, disposed when it returns, and points it at the
+    /// connection string from ConnectionRead, so every call rereads the settings file.
     /// </summary>
     class DbConnect
     {
         public Q_yazarkasa Connect()
         {
-            soldelioEntities db = new soldelioEntities();
+            using soldelioEntities db = new soldelioEntities();
             db.Database.Connection.ConnectionString = ConnectionRead();
             // Only the first register row is read; with no rows this returns null.
             var yazarkasa = db.Q_yazarkasa.FirstOrDefault();
@@ -25,7 +25,7 @@ namespace FP300Service
         }
         public void YazarKasaDurum(string durum)
         {
-            soldelioEntities db = new soldelioEntities();
+            using soldelioEntities db = new soldelioEntities();
            
             db.Database.Connection.ConnectionString = ConnectionRead();
 
@@ -53,11 +53,11 @@ namespace FP300Service
 
             db.SaveChanges();
         }
-        public List<Q_Yazarkasa_total> kasaDetay()
+        public List<Q_Yazarkasa_total> kasaDetay(int deneme = 0)
         {
             decimal fistoplam, fisadetoplam;
             fistoplam = fisadetoplam = (decimal)0;
-            soldelioEntities db = new soldelioEntities();
+            using soldelioEntities db = new soldelioEntities();
             db.Database.Connection.ConnectionString = ConnectionRead();
             String pc_name = Environment.MachineName;
             // Picks one unconfirmed line for this machine only to learn its receipt number
@@ -84,13 +84,13 @@ namespace FP300Service
                     }
                 }
                 // Both sums must equal fistutar, e.g. items 10 + 5 and one payment of 15 against a
-                // total of 15. On mismatch it waits 400 ms and retries, with no retry limit and
-                // one stack frame per retry, until the rows agree or change.
+                // total of 15. On mismatch it waits 400 ms and retries, up to 25 times (10 s), until
+                // the rows agree or change; then it returns no lines, as when no receipt waits.
                 if(Convert.ToDecimal(yazarKasaDetay.fistutar) != fistoplam || Convert.ToDecimal(yazarKasaDetay.fistutar) != fisadetoplam)
                 {
                     Thread.Sleep(400);
 
-                   return  kasaDetay();
+                   return  deneme < 25 ? kasaDetay(deneme + 1) : new List<Q_Yazarkasa_total>();
                 }
             }
 
@@ -98,7 +98,7 @@ namespace FP300Service
         }
         public string updateTekKasa(int id,string hata)
         {
-            soldelioEntities db = new soldelioEntities();
+            using soldelioEntities db = new soldelioEntities();
             db.Database.Connection.ConnectionString = ConnectionRead();
             // Matches every line of one receipt by adsno, unlike updateKasa which matches a single
             // line by K_ID.
@@ -130,7 +130,7 @@ namespace FP300Service
         }
         public string updateKasa(int id, string hata)
         {
-            soldelioEntities db = new soldelioEntities();
+            using soldelioEntities db = new soldelioEntities();
             db.Database.Connection.ConnectionString = ConnectionRead();
             var kasaDetayUpdate = db.Q_Yazarkasa_total.Where(x => x.K_ID == id).ToList();
             foreach (var y in kasaDetayUpdate)

@@ -192,8 +192,10 @@ namespace ParkApp_demo
 					this.RcpsClearBuf();
 					BankComm.print_rcpt_ans ans = new BankComm.print_rcpt_ans();
 					byte[] res = this.bank_serv.GetAnswer();
+					if (res == null)
+						throw this.to_ex;
 					
-					if (res[9] == (byte)BankComm.bnp.cmds.p_r_fin_opt)
+					if (res.Length > 9 && res[9] == (byte)BankComm.bnp.cmds.p_r_fin_opt)
 						break;
 					
 					BankComm.ipc.check_res(res, (byte)BankComm.bnp.cmds.p_r);
@@ -250,6 +252,8 @@ namespace ParkApp_demo
 			BankComm.print_rcpt_ans ans = new BankComm.print_rcpt_ans();
 			this.bank_serv.SendRequest(req);
 			byte[] res = this.bank_serv.GetAnswer();
+			if (res == null)
+				throw this.to_ex;
 			BankComm.ipc.check_res(res, (byte)BankComm.bnp.cmds.p_r);
 			ans.Parse(res);
 			if (ans.response_code == 99)
@@ -325,7 +329,7 @@ namespace ParkApp_demo
 		public void SetEncrypt(bool on)
 		{
 			this.discard_mq();
-			byte[] req = BankComm.ipc.pack_cmd((byte)BankComm.bnp.cmds.sw_encrypt, 0, 0, null);
+			byte[] req = BankComm.ipc.pack_cmd(on ? BankComm.ipc.CMD_ENCON : BankComm.ipc.CMD_ENCOFF, 0, 0, null);
 			this.bank_serv.SendRequest(req);
 			System.Threading.Thread.Sleep(1000);
 			byte[] res = this.bank_serv.GetAnswer(40000);

@@ -6,9 +6,9 @@ namespace ParkApp_demo
 	static class Program
 	{
 		/// <summary>
-		/// The UI thread runs in a multithreaded apartment, not the usual STA.
+		/// The UI thread runs in a single-threaded apartment, as Windows Forms needs.
 		/// </summary>
-		[MTAThread]
+		[STAThread]
 		static void Main()
 		{
 			Application.EnableVisualStyles();

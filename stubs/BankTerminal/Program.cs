@@ -19,7 +19,7 @@ namespace BankTerminal
         const byte FrameStart = 23, Ack = 6, Nak = 21, AnswerClass = 33;
         const byte UNKNOWN_CMD = 1, MSGQ_READ_TO = 4, DEC_ERROR = 6, WRONG_ENC_HASH = 7, KEY_EXPIRED = 8;
         const byte Sale = 5, PrintReceipt = 191, EndOfDay = 9, Show = 125, Die = 124, EndOfReceipts = 0x84;
-        static readonly byte[] OkCommands = { 133, 129, 130, 122, 218, 128 };
+        static readonly byte[] OkCommands = { 133, 129, 130, 122, 218, 128, 127 };
         static readonly Encoding Text = Encoding.GetEncoding(1254);
 
         readonly RijndaelManaged aes = new RijndaelManaged();

@@ -31,9 +31,8 @@ public class ipc
       }
 
       uint lowBit;
-      // The loop ends at index len, not start+len, so with start 2 it covers bytes 2 to len-1
-      // only.
-      for (var i = start; i < len; i++)
+      // len bytes from start: with start 2 and len size-6, bytes 2 to size-5, up to the CRC.
+      for (var i = start; i < start + len; i++)
       {
         for (var bit = 0; bit < 8; bit++)
         {
@@ -60,9 +59,9 @@ public class ipc
       // bytes, size 19 and length field 13.
       var packet = new byte[16 + (data != null ? data.Length : 0)];
       var length = packet.Length - 6;
-      // Length is little-endian here, but check_res reads byte 0 as the high byte.
-      packet[0] = (byte)(length & 255);
-      packet[1] = (byte)(length >> 8);
+      // Length is big-endian, as check_res reads it: byte 0 is the high byte.
+      packet[0] = (byte)(length >> 8);
+      packet[1] = (byte)(length & 255);
       packet[2] = 0;
       packet[3] = 0;
       packet[4] = 65;
@@ -78,7 +77,7 @@ public class ipc
         data.CopyTo(packet, 12);
       }
 
-      // CRC input matches check_res: start 2, bound Length-6.
+      // CRC input matches check_res: Length-6 bytes from 2.
       crc32(packet, 2, packet.Length - 6).CopyTo(packet, packet.Length - 4);
       return packet;
     }

@@ -14,6 +14,7 @@ public class sale_req
     public sale_req()
     {
       eku_no = string.Empty;
+      invoice_no = string.Empty;
     }
 
     private void WriteBcd(string digits, byte[] buffer, int offset)
@@ -27,9 +28,9 @@ public class sale_req
     public byte[] ToBinary()
     {
       var buffer = new byte[52];
-      // Rounding to two places then removing the separator yields cents; 12.5 gives 12.50 and
-      // twelve digits ending in 1250.
-      var amountDigits = decimal.Round(amount, 2).ToString(System.Globalization.CultureInfo.InvariantCulture).Replace(StringTable.bd(184176383), string.Empty).PadLeft(12, '0');
+      // Rounding to two places, written with both decimals, then removing the separator yields
+      // cents; 12 gives 12.00 and 12.5 gives 12.50, twelve digits ending in 1200 and 1250.
+      var amountDigits = decimal.Round(amount, 2).ToString("F2", System.Globalization.CultureInfo.InvariantCulture).Replace(StringTable.bd(184176383), string.Empty).PadLeft(12, '0');
       WriteBcd(amountDigits, buffer, 0);
       buffer[6] = flag_first_req;
       WriteBcd(z_no.ToString().PadLeft(12, '0'), buffer, 7);

@@ -265,10 +265,14 @@ namespace ParkApp_demo
                     this.RcpsClearBuf();
                     print_rcpt_ans SaleAnsCurr = new print_rcpt_ans();
                     byte[] answer = this.bank_serv.GetAnswer();
-                    // The loop ends only when byte 9 of an answer is 0x84. Every other answer must
-                    // pass check_res for command 0xbf and carries one receipt, which is printed at
-                    // once.
-                    if (answer[9] == 0x84)
+                    if (answer == null)
+                    {
+                        throw this.to_ex;
+                    }
+                    // The loop ends only when byte 9 of an answer is 0x84. Every other answer, a
+                    // short one too, must pass check_res for command 0xbf and carries one receipt,
+                    // which is printed at once.
+                    if (answer.Length > 9 && answer[9] == 0x84)
                     {
                         break;
                     }
@@ -339,6 +343,10 @@ namespace ParkApp_demo
             print_rcpt_ans SaleAnsCurr = new print_rcpt_ans();
             this.bank_serv.SendRequest(buf);
             byte[] answer = this.bank_serv.GetAnswer();
+            if (answer == null)
+            {
+                throw this.to_ex;
+            }
             ipc.check_res(answer, 0xbf);
             SaleAnsCurr.Parse(answer);
             if (SaleAnsCurr.response_code == 0x63)
@@ -426,7 +434,7 @@ namespace ParkApp_demo
         public void SetEncrypt(bool on)
         {
             this.discard_mq();
-            byte[] buf = ipc.pack_cmd(0x80, 0, 0, null);
+            byte[] buf = ipc.pack_cmd(on ? ipc.CMD_ENCON : ipc.CMD_ENCOFF, 0, 0, null);
             this.bank_serv.SendRequest(buf);
             Thread.Sleep(0x3e8);
             byte[] answer = this.bank_serv.GetAnswer(0x9c40);

@@ -9,7 +9,7 @@ namespace ParkApp_demo
         /// <summary>
         /// Uygulamanın ana noktası.
         /// </summary>
-        [MTAThread]
+        [STAThread]
         static void Main()
         {
             Application.EnableVisualStyles();
