@@ -8,7 +8,7 @@ internal static class CryptoHelper
   private static System.Security.Cryptography.HMACSHA256 mac = new System.Security.Cryptography.HMACSHA256();
   private const int MacLength = 32;
 
-  internal static void aa(byte[] key, byte[] iv, byte[] macKey)
+  internal static void Init(byte[] key, byte[] iv, byte[] macKey)
   {
     try
     {
@@ -25,14 +25,14 @@ internal static class CryptoHelper
   /// <summary>
   /// The ciphertext followed by its HMAC-SHA256.
   /// </summary>
-  internal static byte[] aa(byte[] plain)
+  internal static byte[] Encrypt(byte[] plain)
   {
     try
     {
       using (var encryptor = cipher.CreateEncryptor())
       {
         var encrypted = encryptor.TransformFinalBlock(plain, 0, plain.Length);
-        return Framer.at(new [] { encrypted, mac.ComputeHash(encrypted) });
+        return Framer.Join(new [] { encrypted, mac.ComputeHash(encrypted) });
       }
     }
     catch (System.Exception exception)
@@ -41,7 +41,7 @@ internal static class CryptoHelper
     }
   }
 
-  internal static byte[] ab(byte[] data)
+  internal static byte[] Decrypt(byte[] data)
   {
     var length = data.Length - MacLength;
     if (length < 0)

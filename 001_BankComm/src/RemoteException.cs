@@ -49,27 +49,27 @@ internal sealed class RemoteException : System.Exception
         switch (Error)
         {
         case BankComm.RemoteErr.WRONG_ENC_HASH:
-          return detail + StringTable.bd(184175725);
+          return detail + StringTable.Get(184175725);
         case BankComm.RemoteErr.BANK_NOT_SET:
-          return detail + StringTable.bd(184175621);
+          return detail + StringTable.Get(184175621);
         case BankComm.RemoteErr.DEC_ERROR:
-          return detail + StringTable.bd(184175661);
+          return detail + StringTable.Get(184175661);
         case BankComm.RemoteErr.ENC_ERROR:
-          return detail + StringTable.bd(184176085);
+          return detail + StringTable.Get(184176085);
         case BankComm.RemoteErr.MSGQ_READ_TO:
-          return detail + StringTable.bd(184176125);
+          return detail + StringTable.Get(184176125);
         case BankComm.RemoteErr.UNKNOWN:
-          return detail + StringTable.bd(184176030);
+          return detail + StringTable.Get(184176030);
         case BankComm.RemoteErr.UNKNOWN_CMD:
-          return detail + StringTable.bd(184176058);
+          return detail + StringTable.Get(184176058);
         case BankComm.RemoteErr.BAD_RESPONSE:
-          return detail + StringTable.bd(184176036);
+          return detail + StringTable.Get(184176036);
         case BankComm.RemoteErr.ENC_INIT_ERROR:
-          return detail + StringTable.bd(184175950);
+          return detail + StringTable.Get(184175950);
         case BankComm.RemoteErr.KEY_EXPIRED:
-          return detail + StringTable.bd(184175977);
+          return detail + StringTable.Get(184175977);
         }
-        return StringTable.bd(184175882);
+        return StringTable.Get(184175882);
       }
     }
 }

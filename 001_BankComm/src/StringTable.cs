@@ -4,7 +4,7 @@ internal static class StringTable
   /// The program's strings are hidden behind numbers and are not decoded here: the number comes
   /// back marked with "#".
   /// </summary>
-  internal static string bd(int number)
+  internal static string Get(int number)
   {
     return "#" + number;
   }

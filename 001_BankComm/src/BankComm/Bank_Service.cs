@@ -1,13 +1,15 @@
+using System.Linq;
+
 namespace BankComm
 {
 public partial class Bank_Service
 {
     public readonly byte CMD_ENCON = 127;
-    private Bank_Service.KeyExpiredDlgt keyExpired;
+    private KeyExpiredDlgt keyExpired;
     private readonly int answerTimeout;
     private Serv.TCP_Serial port;
-    private string queueTo = StringTable.bd(184175839);
-    private string queueFrom = StringTable.bd(184175822);
+    private string queueTo = StringTable.Get(184175839);
+    private string queueFrom = StringTable.Get(184175822);
     private readonly int ackTimeout = 70000;
 
     public Serv.TCP_Serial Port
@@ -29,7 +31,7 @@ public partial class Bank_Service
       {
         // Expects at least three arrays; fewer throws IndexOutOfRangeException before anything is
         // passed on.
-        CryptoHelper.aa(value[0], value[1], value[2]);
+        CryptoHelper.Init(value[0], value[1], value[2]);
       }
     }
 
@@ -52,7 +54,7 @@ public partial class Bank_Service
     {
       // Both queue names must be non-null; if either is null neither is replaced and the defaults
       // stay.
-      if (!(q_to == null | q_from == null))
+      if (q_to != null && q_from != null)
       {
         queueTo = q_to;
         queueFrom = q_from;
@@ -82,18 +84,18 @@ public partial class Bank_Service
     /// Header is start byte, a length at offset 1 counting the class byte plus payload, then the
     /// class at offset 3; encryption happens first so the length covers the ciphertext.
     /// </summary>
-    private static byte[] Frame(byte[] payload, w msgClass)
+    private static byte[] Frame(byte[] payload, MsgClass msgClass)
     {
-      if (Bank_Service.IsEncrypted((byte)msgClass))
+      if (IsEncrypted((byte)msgClass))
       {
-        payload = CryptoHelper.aa(payload);
+        payload = CryptoHelper.Encrypt(payload);
       }
 
       var header = new byte[4];
-      header[0] = Bank_Service.FrameStart;
-      c.ah(header, 1, 1 + payload.Length);
+      header[0] = FrameStart;
+      BigEndian.WriteUInt16(header, 1, 1 + payload.Length);
       header[3] = (byte)msgClass;
-      return Framer.at(new [] { header, payload });
+      return Framer.Join(new [] { header, payload });
     }
 
     /// <summary>
@@ -101,17 +103,17 @@ public partial class Bank_Service
     /// </summary>
     private static byte[] Unframe(System.Collections.Generic.IEnumerable<byte> frame)
     {
-      if (Bank_Service.IsEncrypted(System.Linq.Enumerable.ElementAt(frame, 3)))
+      if (IsEncrypted(frame.ElementAt(3)))
       {
-        return CryptoHelper.ab(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(frame, 4)));
+        return CryptoHelper.Decrypt(frame.Skip(4).ToArray());
       }
 
-      return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(frame, 4));
+      return frame.Skip(4).ToArray();
     }
 
     public void SendRequest(byte[] msg)
     {
-      msg = Bank_Service.Frame(msg, Bank_Service.w.MSG_CLASS_SEND_REQUEST);
+      msg = Frame(msg, MsgClass.MSG_CLASS_SEND_REQUEST);
       Port.Write(msg, 0, msg.Length);
       WaitAck();
     }
@@ -128,63 +130,63 @@ public partial class Bank_Service
     public byte[] GetAnswer(int to)
     {
       var request = new byte[4];
-      c.ag(request, 0, to);
-      request = Bank_Service.Frame(request, Bank_Service.w.MSG_CLASS_GET_MSG_SIZE);
+      BigEndian.WriteInt32(request, 0, to);
+      request = Frame(request, MsgClass.MSG_CLASS_GET_MSG_SIZE);
       Port.Write(request, 0, request.Length);
       WaitAck();
-      this.WaitAck(to);
+      WaitAck(to);
       // Three bytes are read so the header matches the Frame layout up to the length; the body
       // read next therefore starts with the class byte, making Unframe see index 3 correctly.
-      var header = this.ReadExact(Port, 3, ackTimeout);
-      var length = c.ah(header, 1);
+      var header = ReadExact(Port, 3, ackTimeout);
+      var length = BigEndian.ReadUInt16(header, 1);
       // A length below 1 cannot even hold the class byte.
       if (length < 1)
       {
-        throw new RemoteException(BankComm.RemoteErr.BAD_RESPONSE, StringTable.bd(184175850));
+        throw new RemoteException(RemoteErr.BAD_RESPONSE, StringTable.Get(184175850));
       }
 
-      var body = this.ReadExact(Port, length, ackTimeout);
-      return Bank_Service.Unframe(System.Linq.Enumerable.Concat(header, body));
+      var body = ReadExact(Port, length, ackTimeout);
+      return Unframe(header.Concat(body));
     }
 
     public void Clear_q_in()
     {
-      var frame = Bank_Service.Frame(new byte[0], Bank_Service.w.MSG_CLASS_CLEAR_IN);
+      var frame = Frame(new byte[0], MsgClass.MSG_CLASS_CLEAR_IN);
       Port.Write(frame, 0, frame.Length);
       WaitAck();
     }
 
     public void LCD_ON()
     {
-      var frame = Bank_Service.Frame(new byte[0], Bank_Service.w.MSG_CLASS_LCD_ON);
+      var frame = Frame(new byte[0], MsgClass.MSG_CLASS_LCD_ON);
       Port.Write(frame, 0, frame.Length);
       WaitAck();
     }
 
     public void LCD_OFF()
     {
-      var frame = Bank_Service.Frame(new byte[0], Bank_Service.w.MSG_CLASS_LCD_OFF);
+      var frame = Frame(new byte[0], MsgClass.MSG_CLASS_LCD_OFF);
       Port.Write(frame, 0, frame.Length);
       WaitAck();
     }
 
     public void LCD_CLEAR()
     {
-      var frame = Bank_Service.Frame(new byte[0], Bank_Service.w.MSG_CLASS_LCD_CLEAR);
+      var frame = Frame(new byte[0], MsgClass.MSG_CLASS_LCD_CLEAR);
       Port.Write(frame, 0, frame.Length);
       WaitAck();
     }
 
     public void LCD_WRITE(string s)
     {
-      var frame = Bank_Service.Frame(System.Text.Encoding.ASCII.GetBytes(s), Bank_Service.w.MSG_CLASS_LCD_WRITE);
+      var frame = Frame(System.Text.Encoding.ASCII.GetBytes(s), MsgClass.MSG_CLASS_LCD_WRITE);
       Port.Write(frame, 0, frame.Length);
       WaitAck();
     }
 
     private void WaitAck()
     {
-      this.WaitAck(ackTimeout);
+      WaitAck(ackTimeout);
     }
 
     /// <summary>
@@ -193,13 +195,13 @@ public partial class Bank_Service
     /// </summary>
     private void WaitAck(int timeout)
     {
-      var reply = this.ReadExact(Port, 2, timeout);
+      var reply = ReadExact(Port, 2, timeout);
       if (reply[0] == Nak)
       {
-        if (System.Enum.IsDefined(typeof(BankComm.RemoteErr), reply[1]))
+        if (System.Enum.IsDefined(typeof(RemoteErr), reply[1]))
         {
-          var error = (BankComm.RemoteErr)reply[1];
-          if (error == BankComm.RemoteErr.KEY_EXPIRED)
+          var error = (RemoteErr)reply[1];
+          if (error == RemoteErr.KEY_EXPIRED)
           {
             // Subscribers are notified before the exception is thrown, so handlers run even though
             // the call fails.
@@ -208,17 +210,17 @@ public partial class Bank_Service
               keyExpired();
             }
 
-            throw new RemoteException(BankComm.RemoteErr.KEY_EXPIRED, StringTable.bd(184175859));
+            throw new RemoteException(RemoteErr.KEY_EXPIRED, StringTable.Get(184175859));
           }
 
-          throw new RemoteException(error, StringTable.bd(184175859));
+          throw new RemoteException(error, StringTable.Get(184175859));
         }
 
-        throw new RemoteException(BankComm.RemoteErr.BAD_RESPONSE, StringTable.bd(184175850));
+        throw new RemoteException(RemoteErr.BAD_RESPONSE, StringTable.Get(184175850));
       }
       else if (reply[0] != Ack)
       {
-        throw new RemoteException(BankComm.RemoteErr.BAD_RESPONSE, StringTable.bd(184175850));
+        throw new RemoteException(RemoteErr.BAD_RESPONSE, StringTable.Get(184175850));
       }
     }
 
@@ -236,7 +238,7 @@ public partial class Bank_Service
         // limit.
         if ((System.DateTime.Now - started).TotalMilliseconds > limit)
         {
-          throw new System.TimeoutException(StringTable.bd(184175841));
+          throw new System.TimeoutException(StringTable.Get(184175841));
         }
       }
 

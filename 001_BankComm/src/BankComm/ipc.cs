@@ -24,7 +24,7 @@ public class ipc
       var result = new byte[4];
       // Reflected CRC-32 with polynomial 0xEDB88320 and initial value all ones, written
       // big-endian.
-      var crc = 4294967295u;
+      var crc = 0xFFFFFFFFu;
       if (len == -1)
       {
         len = data.Length - start;
@@ -38,9 +38,9 @@ public class ipc
         {
           lowBit = crc & 1u;
           crc >>= 1;
-          if ((lowBit ^ ((data[i] >> bit) & 1)) != 0L)
+          if ((lowBit ^ ((data[i] >> bit) & 1)) != 0)
           {
-            crc ^= 3988292384u;
+            crc ^= 0xEDB88320u;
           }
         }
       }
@@ -87,14 +87,14 @@ public class ipc
       var length = data[1] + data[0] * 256;
       if (length != data.Length - 6)
       {
-        throw new System.Exception(StringTable.bd(184175759));
+        throw new System.Exception(StringTable.Get(184175759));
       }
 
       var crc = crc32(data, 2, data.Length - 6);
       var offset = data.Length - 4;
       if (crc[0] != data[offset] || crc[1] != data[offset + 1] || crc[2] != data[offset + 2] || crc[3] != data[offset + 3])
       {
-        throw new System.Exception(StringTable.bd(184175796));
+        throw new System.Exception(StringTable.Get(184175796));
       }
     }
 }

@@ -16,7 +16,7 @@ public class print_rcpt_ans
       // 14 bytes are needed for the two ASCII response-code digits at offset 12.
       if (msg.Length < 14)
       {
-        throw new System.Exception(StringTable.bd(184175708));
+        throw new System.Exception(StringTable.Get(184175708));
       }
 
       response_code = byte.Parse(System.Text.Encoding.Default.GetString(msg, 12, 2));
@@ -29,10 +29,10 @@ public class print_rcpt_ans
         {
           if (length > msg.Length - 18)
           {
-            throw new System.Exception(StringTable.bd(184175708));
+            throw new System.Exception(StringTable.Get(184175708));
           }
 
-          print_receipt = System.Text.Encoding.GetEncoding(1254).GetString(msg, 18, length);
+          print_receipt = System.Text.Encoding.GetEncoding(ipc.CodePage).GetString(msg, 18, length);
         }
       }
     }

@@ -24,7 +24,7 @@ public class sale_ans
       var text = string.Empty;
       for (var i = 0; i < count; i++)
       {
-        text += string.Format(StringTable.bd(184175914), data[offset + i]);
+        text += string.Format(StringTable.Get(184175914), data[offset + i]);
       }
 
       return text;
@@ -34,7 +34,7 @@ public class sale_ans
     {
       if (msg.Length < 25)
       {
-        throw new System.Exception(StringTable.bd(184175909));
+        throw new System.Exception(StringTable.Get(184175909));
       }
 
       // Two ASCII digits at 12; then receipt flag at 14, batch at 15 to 18, transaction at 19 to
@@ -46,7 +46,7 @@ public class sale_ans
       if (msg.Length > 29)
       {
         // The last four bytes are excluded from the receipt text.
-        receipt_data = System.Text.Encoding.GetEncoding(1254).GetString(msg, 25, msg.Length - 29);
+        receipt_data = System.Text.Encoding.GetEncoding(ipc.CodePage).GetString(msg, 25, msg.Length - 29);
       }
       else
       {

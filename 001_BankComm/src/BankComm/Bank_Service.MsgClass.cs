@@ -5,7 +5,7 @@ public partial class Bank_Service
     /// <summary>
     /// Message classes the program sends to the terminal.
     /// </summary>
-    private enum w : byte
+    private enum MsgClass : byte
     {
         MSG_CLASS_SEND_REQUEST = 1,
         MSG_CLASS_GET_MSG_SIZE = 2,

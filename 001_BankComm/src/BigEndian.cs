@@ -1,20 +1,20 @@
 /// <summary>
 /// Big-endian integers in byte buffers, as the frame header and the GET_MSG_SIZE wait carry them.
 /// </summary>
-internal static class c
+internal static class BigEndian
 {
-  internal static void ah(byte[] buffer, int offset, int value)
+  internal static void WriteUInt16(byte[] buffer, int offset, int value)
   {
     buffer[offset] = (byte)(value >> 8);
     buffer[offset + 1] = (byte)value;
   }
 
-  internal static int ah(byte[] buffer, int offset)
+  internal static int ReadUInt16(byte[] buffer, int offset)
   {
     return buffer[offset] * 256 + buffer[offset + 1];
   }
 
-  internal static void ag(byte[] buffer, int offset, int value)
+  internal static void WriteInt32(byte[] buffer, int offset, int value)
   {
     buffer[offset] = (byte)(value >> 24);
     buffer[offset + 1] = (byte)(value >> 16);
