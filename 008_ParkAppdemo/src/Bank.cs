@@ -24,9 +24,9 @@ namespace ParkApp_demo
 			this.bank_serv.Port = port;
 		}
 		
-		public void SetKeys(byte[][] baa)
+		public void SetKeys(byte[][] keys)
 		{
-			this.bank_serv.Keys = baa;
+			this.bank_serv.Keys = keys;
 		}
 		
 		public event BankComm.Bank_Service.KeyExpiredDlgt KeyExpired
@@ -224,7 +224,7 @@ namespace ParkApp_demo
 			this.discard_mq();
 			// Short 2.5 s handshake; only a forced parameter download or end-of-day close is
 			// followed by waiting for receipts.
-			this.bank_serv.SendRequest(BankComm.ipc.pack_cmd(133, 0, 0, null));
+			this.bank_serv.SendRequest(BankComm.ipc.pack_cmd(BankComm.ipc.CMD_HALLO, 0, 0, null));
 			byte[] res = this.bank_serv.GetAnswer(2500);
 			if (res == null)
 				throw this.to_ex;
@@ -269,7 +269,7 @@ namespace ParkApp_demo
 		public void Show()
 		{
 			this.discard_mq();
-			this.bank_serv.SendRequest(BankComm.ipc.pack_cmd(125, 0, 0, null));
+			this.bank_serv.SendRequest(BankComm.ipc.pack_cmd(BankComm.ipc.CMD_SHOW, 0, 0, null));
 			System.Threading.Thread.Sleep(1000);
 
 			// Only the arrival of an answer within 40 s is checked; its content is ignored.
@@ -281,13 +281,13 @@ namespace ParkApp_demo
 		public void Die()
 		{
 			// No answer is read.
-			this.bank_serv.SendRequest(BankComm.ipc.pack_cmd(124, 0, 0, null));
+			this.bank_serv.SendRequest(BankComm.ipc.pack_cmd(BankComm.ipc.CMD_DIE, 0, 0, null));
 		}
 		
 		public void KeyEx()
 		{
 			this.discard_mq();
-			this.bank_serv.SendRequest(BankComm.ipc.pack_cmd(129, 0, 0, null));
+			this.bank_serv.SendRequest(BankComm.ipc.pack_cmd(BankComm.ipc.CMD_KEYEX, 0, 0, null));
 			System.Threading.Thread.Sleep(1000);
 			// Key exchange gets up to 2 minutes.
 			byte[] res = this.bank_serv.GetAnswer(120000);
@@ -298,7 +298,7 @@ namespace ParkApp_demo
 		public void AcqSel()
 		{
 			this.discard_mq();
-			this.bank_serv.SendRequest(BankComm.ipc.pack_cmd(130, 0, 0, null));
+			this.bank_serv.SendRequest(BankComm.ipc.pack_cmd(BankComm.ipc.CMD_ACQSEL, 0, 0, null));
 			System.Threading.Thread.Sleep(1000);
 			byte[] res = this.bank_serv.GetAnswer();
 			if (res == null)
@@ -308,7 +308,7 @@ namespace ParkApp_demo
 		private void Parameter()
 		{
 			this.discard_mq();
-			this.bank_serv.SendRequest(BankComm.ipc.pack_cmd(122, 0, 0, null));
+			this.bank_serv.SendRequest(BankComm.ipc.pack_cmd(BankComm.ipc.CMD_PARAM, 0, 0, null));
 			System.Threading.Thread.Sleep(1000);
 			// Parameter download gets up to 4 minutes.
 			byte[] res = this.bank_serv.GetAnswer(240000);
@@ -319,7 +319,7 @@ namespace ParkApp_demo
 		public void GeneralMenu()
 		{
 			this.discard_mq();
-			this.bank_serv.SendRequest(BankComm.ipc.pack_cmd(218, 0, 0, null));
+			this.bank_serv.SendRequest(BankComm.ipc.pack_cmd(BankComm.ipc.CMD_GENERAL_MENU, 0, 0, null));
 			System.Threading.Thread.Sleep(1000);
 			byte[] res = this.bank_serv.GetAnswer(120000);
 			if (res == null)

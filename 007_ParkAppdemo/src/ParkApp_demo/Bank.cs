@@ -28,9 +28,9 @@ namespace ParkApp_demo
             this.bank_serv.Port = port;
         }
 
-        public void SetKeys(byte[][] baa)
+        public void SetKeys(byte[][] keys)
         {
-            this.bank_serv.Keys = baa;
+            this.bank_serv.Keys = keys;
         }
 
         public event Bank_Service.KeyExpiredDlgt KeyExpired
@@ -103,20 +103,20 @@ namespace ParkApp_demo
             this.SaleReqCurr.receipt_no = rec_num;
             this.SaleReqCurr.eku_no = ej_num.ToString();
             this.SaleReqCurr.datetime = datetime;
-            byte[] buffer1 = ipc.pack_cmd(5, 0, 0, this.SaleReqCurr.ToBinary());
+            byte[] request = ipc.pack_cmd(ipc.CMD_SALE, 0, 0, this.SaleReqCurr.ToBinary());
             this.SaleAnsCurr = new sale_ans();
-            this.bank_serv.SendRequest(buffer1);
-            // Thread.Sleep waits 1000 ms (0x3e8) after each send before the answer is read.
-            Thread.Sleep(0x3e8);
+            this.bank_serv.SendRequest(request);
+            // Thread.Sleep waits 1000 ms after each send before the answer is read.
+            Thread.Sleep(1000);
             byte[] answer = this.bank_serv.GetAnswer();
             if (answer == null)
             {
                 throw this.to_ex;
             }
-            // Answers shorter than 20 bytes (0x14) are read as ASCII command words, not as a sale
+            // Answers shorter than 20 bytes are read as ASCII command words, not as a sale
             // answer. Each known word runs its maintenance step and the sale returns -1, so the
             // caller must treat -1 as "not paid" and repeat the sale. Any other short text throws.
-            if (answer.Length < 0x14)
+            if (answer.Length < 20)
             {
                 string str = Encoding.ASCII.GetString(answer, 0, answer.Length);
                 switch (str)
@@ -143,7 +143,7 @@ namespace ParkApp_demo
                 return -1;
             }
             Application.DoEvents();
-            ipc.check_res(answer, 5);
+            ipc.check_res(answer, ipc.CMD_SALE);
             try
             {
                 this.SaleAnsCurr.Parse(answer);
@@ -152,9 +152,9 @@ namespace ParkApp_demo
             {
                 throw new Exception("Bank sale answer error:" + exception.Message);
             }
-            // A response code of 99 (0x63) is raised as an exception instead of being returned.
+            // A response code of 99 is raised as an exception instead of being returned.
             // Every other code goes back to the caller unchanged.
-            if (this.SaleAnsCurr.response_code == 0x63)
+            if (this.SaleAnsCurr.response_code == 99)
             {
                 throw new Exception("Bank server connection error " + this.SaleAnsCurr.response_code);
             }
@@ -168,7 +168,7 @@ namespace ParkApp_demo
                 // The local copy keeps the caller's timer setting. The finally block restores it
                 // even if sending fails, so a nested call cannot leave the bank timer switched
                 // off.
-                bool TimerBankEnabled = this.TimerBankEnabled;
+                bool timerBankEnabled = this.TimerBankEnabled;
                 this.TimerBankEnabled = false;
                 try
                 {
@@ -183,7 +183,7 @@ namespace ParkApp_demo
                 }
                 finally
                 {
-                    this.TimerBankEnabled = TimerBankEnabled;
+                    this.TimerBankEnabled = timerBankEnabled;
                 }
             }
         }
@@ -192,17 +192,17 @@ namespace ParkApp_demo
         {
             if ((this.rcp_buf != null) && (this.rcp_buf.Count != 0))
             {
-                bool TimerBankEnabled = this.TimerBankEnabled;
+                bool timerBankEnabled = this.TimerBankEnabled;
                 this.TimerBankEnabled = false;
                 try
                 {
                     string rcp = "";
-                    foreach (string str2 in this.rcp_buf)
+                    foreach (string slip in this.rcp_buf)
                     {
                         // Each buffered slip is made to end with a newline before joining. For
                         // example, "A" and "B\n" become "A\nB\n", so slips never run together on
                         // one line.
-                        rcp = rcp + str2 + (str2.EndsWith("\n") ? "" : "\n");
+                        rcp = rcp + slip + (slip.EndsWith("\n") ? "" : "\n");
                     }
                     FormMain.fp.PrintRcp(rcp, 90000);
                 }
@@ -212,22 +212,21 @@ namespace ParkApp_demo
                 }
                 finally
                 {
-                    this.TimerBankEnabled = TimerBankEnabled;
+                    this.TimerBankEnabled = timerBankEnabled;
                 }
             }
         }
 
         public void RcpsPrintTest(string[] buffer)
         {
-            bool TimerBankEnabled = this.TimerBankEnabled;
+            bool timerBankEnabled = this.TimerBankEnabled;
             this.TimerBankEnabled = false;
             try
             {
                 Debug.WriteLine("Length: " + buffer.Length, "BANK");
-                int num = 0;
                 for (int i = 0; i < buffer.Length; i++)
                 {
-                    Debug.WriteLine("Message rcp " + num++, "BANK");
+                    Debug.WriteLine("Message rcp " + i, "BANK");
                     // Empty entries are skipped, and each remaining slip is printed as a separate
                     // job with a 90000 timeout.
                     if ((buffer != null) && (buffer[i].Length > 0))
@@ -243,7 +242,7 @@ namespace ParkApp_demo
             finally
             {
                 Debug.WriteLine("EXIT", "RECEIPT");
-                this.TimerBankEnabled = TimerBankEnabled;
+                this.TimerBankEnabled = timerBankEnabled;
             }
         }
 
@@ -263,26 +262,26 @@ namespace ParkApp_demo
                     // exactly one slip. The finally block leaves the buffer empty even when a
                     // parse or print throws.
                     this.RcpsClearBuf();
-                    print_rcpt_ans SaleAnsCurr = new print_rcpt_ans();
+                    print_rcpt_ans rcptAns = new print_rcpt_ans();
                     byte[] answer = this.bank_serv.GetAnswer();
                     if (answer == null)
                     {
                         throw this.to_ex;
                     }
                     // The loop ends only when byte 9 of an answer is 0x84. Every other answer, a
-                    // short one too, must pass check_res for command 0xbf and carries one receipt,
-                    // which is printed at once.
+                    // short one too, must pass check_res for the print-receipt command and carries
+                    // one receipt, which is printed at once.
                     if (answer.Length > 9 && answer[9] == 0x84)
                     {
                         break;
                     }
-                    ipc.check_res(answer, 0xbf);
-                    SaleAnsCurr.Parse(answer);
-                    if (SaleAnsCurr.response_code == 0x63)
+                    ipc.check_res(answer, ipc.CMD_PRINT_RECEIPT);
+                    rcptAns.Parse(answer);
+                    if (rcptAns.response_code == 99)
                     {
-                        throw new Exception("Bank server connection error " + SaleAnsCurr.response_code);
+                        throw new Exception("Bank server connection error " + rcptAns.response_code);
                     }
-                    this.rcp_buf.Add(SaleAnsCurr.print_receipt);
+                    this.rcp_buf.Add(rcptAns.print_receipt);
                     this.RcpsPrint();
                     this.RcpsClearBuf();
                 }
@@ -302,9 +301,9 @@ namespace ParkApp_demo
         public void Hallo()
         {
             this.discard_mq();
-            this.bank_serv.SendRequest(ipc.pack_cmd(0x85, 0, 0, null));
-            // Only this call uses the short timeout of 2500 (0x9c4).
-            byte[] answer = this.bank_serv.GetAnswer(0x9c4);
+            this.bank_serv.SendRequest(ipc.pack_cmd(ipc.CMD_HALLO, 0, 0, null));
+            // Only this call uses the short timeout of 2500.
+            byte[] answer = this.bank_serv.GetAnswer(2500);
             if (answer == null)
             {
                 throw this.to_ex;
@@ -333,29 +332,29 @@ namespace ParkApp_demo
         public void SaleRcpReq()
         {
             this.discard_mq();
-            print_rcpt_req SaleReqCurr = new print_rcpt_req();
+            print_rcpt_req rcptReq = new print_rcpt_req();
             // This reuses the eku and receipt numbers of the last Pay call, so Pay must have run
             // first.
-            SaleReqCurr.eku_no = this.SaleReqCurr.eku_no;
-            SaleReqCurr.receipt_no = this.SaleReqCurr.receipt_no;
-            SaleReqCurr.receipt_type = 3;
-            byte[] buf = ipc.pack_cmd(0xbf, 0, 0, SaleReqCurr.ToBinary());
-            print_rcpt_ans SaleAnsCurr = new print_rcpt_ans();
+            rcptReq.eku_no = this.SaleReqCurr.eku_no;
+            rcptReq.receipt_no = this.SaleReqCurr.receipt_no;
+            rcptReq.receipt_type = 3;
+            byte[] buf = ipc.pack_cmd(ipc.CMD_PRINT_RECEIPT, 0, 0, rcptReq.ToBinary());
+            print_rcpt_ans rcptAns = new print_rcpt_ans();
             this.bank_serv.SendRequest(buf);
             byte[] answer = this.bank_serv.GetAnswer();
             if (answer == null)
             {
                 throw this.to_ex;
             }
-            ipc.check_res(answer, 0xbf);
-            SaleAnsCurr.Parse(answer);
-            if (SaleAnsCurr.response_code == 0x63)
+            ipc.check_res(answer, ipc.CMD_PRINT_RECEIPT);
+            rcptAns.Parse(answer);
+            if (rcptAns.response_code == 99)
             {
-                throw new Exception("Bank server response " + SaleAnsCurr.response_code);
+                throw new Exception("Bank server response " + rcptAns.response_code);
             }
             // The receipt is only buffered here; RcpsPrint or RcpsSendForLaterPrinting sends it to
             // the printer.
-            this.rcp_buf.Add(SaleAnsCurr.print_receipt);
+            this.rcp_buf.Add(rcptAns.print_receipt);
         }
 
         public void RcpsClearBuf()
@@ -366,10 +365,10 @@ namespace ParkApp_demo
         public void Show()
         {
             this.discard_mq();
-            this.bank_serv.SendRequest(ipc.pack_cmd(0x7d, 0, 0, null));
-            Thread.Sleep(0x3e8);
-            // The timeout argument is 40000 (0x9c40); the content of the answer is not checked.
-            byte[] answer = this.bank_serv.GetAnswer(0x9c40);
+            this.bank_serv.SendRequest(ipc.pack_cmd(ipc.CMD_SHOW, 0, 0, null));
+            Thread.Sleep(1000);
+            // The timeout argument is 40000; the content of the answer is not checked.
+            byte[] answer = this.bank_serv.GetAnswer(40000);
             if (answer == null)
             {
                 throw this.to_ex;
@@ -378,16 +377,15 @@ namespace ParkApp_demo
 
         public void Die()
         {
-            this.bank_serv.SendRequest(ipc.pack_cmd(0x7c, 0, 0, null));
+            this.bank_serv.SendRequest(ipc.pack_cmd(ipc.CMD_DIE, 0, 0, null));
         }
 
         public void KeyEx()
         {
             this.discard_mq();
-            this.bank_serv.SendRequest(ipc.pack_cmd(0x81, 0, 0, null));
-            Thread.Sleep(0x3e8);
-            // The timeout argument is 120000 (0x1d4c0).
-            byte[] answer = this.bank_serv.GetAnswer(0x1d4c0);
+            this.bank_serv.SendRequest(ipc.pack_cmd(ipc.CMD_KEYEX, 0, 0, null));
+            Thread.Sleep(1000);
+            byte[] answer = this.bank_serv.GetAnswer(120000);
             if (answer == null)
             {
                 throw this.to_ex;
@@ -397,8 +395,8 @@ namespace ParkApp_demo
         public void AcqSel()
         {
             this.discard_mq();
-            this.bank_serv.SendRequest(ipc.pack_cmd(130, 0, 0, null));
-            Thread.Sleep(0x3e8);
+            this.bank_serv.SendRequest(ipc.pack_cmd(ipc.CMD_ACQSEL, 0, 0, null));
+            Thread.Sleep(1000);
             byte[] answer = this.bank_serv.GetAnswer();
             if (answer == null)
             {
@@ -409,10 +407,10 @@ namespace ParkApp_demo
         private void Parameter()
         {
             this.discard_mq();
-            this.bank_serv.SendRequest(ipc.pack_cmd(0x7a, 0, 0, null));
-            Thread.Sleep(0x3e8);
-            // The timeout argument is 240000 (0x3a980), the longest apart from end of day.
-            byte[] answer = this.bank_serv.GetAnswer(0x3a980);
+            this.bank_serv.SendRequest(ipc.pack_cmd(ipc.CMD_PARAM, 0, 0, null));
+            Thread.Sleep(1000);
+            // The timeout argument is 240000, the longest apart from end of day.
+            byte[] answer = this.bank_serv.GetAnswer(240000);
             if (answer == null)
             {
                 throw this.to_ex;
@@ -422,9 +420,9 @@ namespace ParkApp_demo
         public void GeneralMenu()
         {
             this.discard_mq();
-            this.bank_serv.SendRequest(ipc.pack_cmd(0xda, 0, 0, null));
-            Thread.Sleep(0x3e8);
-            byte[] answer = this.bank_serv.GetAnswer(0x1d4c0);
+            this.bank_serv.SendRequest(ipc.pack_cmd(ipc.CMD_GENERAL_MENU, 0, 0, null));
+            Thread.Sleep(1000);
+            byte[] answer = this.bank_serv.GetAnswer(120000);
             if (answer == null)
             {
                 throw this.to_ex;
@@ -436,8 +434,8 @@ namespace ParkApp_demo
             this.discard_mq();
             byte[] buf = ipc.pack_cmd(on ? ipc.CMD_ENCON : ipc.CMD_ENCOFF, 0, 0, null);
             this.bank_serv.SendRequest(buf);
-            Thread.Sleep(0x3e8);
-            byte[] answer = this.bank_serv.GetAnswer(0x9c40);
+            Thread.Sleep(1000);
+            byte[] answer = this.bank_serv.GetAnswer(40000);
             if (answer == null)
             {
                 throw this.to_ex;
@@ -451,8 +449,8 @@ namespace ParkApp_demo
         public void EOD_BatchClose()
         {
             this.discard_mq();
-            this.bank_serv.SendRequest(ipc.pack_cmd(9, 0, 0, null));
-            Thread.Sleep(0x3e8);
+            this.bank_serv.SendRequest(ipc.pack_cmd(ipc.CMD_EOD_BATCH_CLOSE, 0, 0, null));
+            Thread.Sleep(1000);
             // End of day allows 600000, ten times 60000, since batch close can run long.
             byte[] answer = this.bank_serv.GetAnswer(600000);
             if (answer == null)
