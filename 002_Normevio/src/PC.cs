@@ -125,7 +125,7 @@ namespace Normevio
         /// <summary>
         /// Checks framing and integrity only: start marker, declared length and SHA-256 over header
         /// plus data. A reply shorter than 4 bytes fails on the marker or index reads before the
-        /// length check at 144.
+        /// length check.
         /// </summary>
         private void verify(byte[] bytes)
         {

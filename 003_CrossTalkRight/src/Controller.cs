@@ -29,7 +29,7 @@ namespace CrossTalkRight
 
 			public new Boolean Equals(Object aObj1, Object aObj2)
 			{
-				return (Object)aObj1 == (Object)aObj2;
+				return aObj1 == aObj2;
 			}
 		}
 
@@ -115,11 +115,9 @@ namespace CrossTalkRight
 		private Type FindType(string aTypeName)
 		{
 			Type tType = null;
-			Assembly tAsm;
 			foreach (var tAssembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				tAsm = tAssembly;
-				tType = tAsm.GetType(aTypeName, false, true);
+				tType = tAssembly.GetType(aTypeName, false, true);
 				if (tType != null)
 					break;
 			}

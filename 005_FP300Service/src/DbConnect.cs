@@ -56,7 +56,7 @@ namespace FP300Service
         public List<Q_Yazarkasa_total> kasaDetay(int deneme = 0)
         {
             decimal fistoplam, fisadetoplam;
-            fistoplam = fisadetoplam = (decimal)0;
+            fistoplam = fisadetoplam = 0;
             using soldelioEntities db = new soldelioEntities();
             db.Database.Connection.ConnectionString = ConnectionRead();
             String pc_name = Environment.MachineName;

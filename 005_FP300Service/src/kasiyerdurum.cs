@@ -38,8 +38,7 @@ namespace FP300Service
             fiyat = 0;
             tutar = 0;
             adi = "";
-            // Department number stays 0 unless set explicitly; the existing comment says it is
-            // always 0 by default.
+            // Department number stays 0 unless set explicitly.
             kisimno = 0; //default olarak her zaman 0
         }
     }

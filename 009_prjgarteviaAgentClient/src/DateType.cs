@@ -29,7 +29,7 @@ namespace prjgartevia.AgentClient
 		protected void RaisePropertyChanged(string propertyName)
 		{
 			PropertyChangedEventHandler propertyChangedEventHandler = this.PropertyChanged;
-			if ((object)propertyChangedEventHandler != null)
+			if (propertyChangedEventHandler != null)
 			{
 				propertyChangedEventHandler(this, new PropertyChangedEventArgs(propertyName));
 			}
