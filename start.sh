@@ -1,12 +1,12 @@
 #!/usr/bin/env bash
 # Starts ParkApp_demo with its stand-ins: bash start.sh
 # Builds when needed, starts the bank terminal stand-in with the port and keys from the program's
-# settings (007_ParkAppdemo/App.config), starts Xvfb when there is no display, then runs the program.
+# settings (ParkApp_demo/App.config), starts Xvfb when there is no display, then runs the program.
 set -u
 cd "$(dirname "$0")"
-exe=007_ParkAppdemo/bin/Debug/net48/ParkApp_demo.exe
+exe=ParkApp_demo/bin/Debug/net48/ParkApp_demo.exe
 terminal=stubs/BankTerminal/bin/Debug/net48/BankTerminal.exe
-if [ ! -f "$exe" ] || [ ! -f "$terminal" ] || [ -n "$(find 001_BankComm 007_ParkAppdemo 008_ParkAppdemo stubs -newer "$exe" -type f ! -path '*/bin/*' ! -path '*/obj/*' ! -name '*.so' | head -1)" ]; then
+if [ ! -f "$exe" ] || [ ! -f "$terminal" ] || [ -n "$(find BankComm ParkApp_demo stubs -newer "$exe" -type f ! -path '*/bin/*' ! -path '*/obj/*' ! -name '*.so' | head -1)" ]; then
   bash stubs/build.sh && dotnet build ParkApp.sln -nologo -v q || exit 1
 fi
 setting() { sed -n "s/.*key=\"$1\" value=\"\([^\"]*\)\".*/\1/p" "$exe.config"; }
